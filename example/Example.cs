@@ -40,7 +40,7 @@ public static class Example {
 		go.tag = "Enviroment";
 		Planet planet = go.AddComponent<Planet> ();
 		planet.planetBase = go.AddComponent<MeshRenderer> ();
-		planet.planetColours = new [] { new Color (0.9f, 0.4f, 0.3f), new Color (0.3f, 0.7f, 0.9f) };
+		planet.planetColours = new [] { new Color (0.9f, 0.4f, 0.3f), new Color (0.3f, 0.7f, 0.9f), new Color (0.5f, 0.9f, 0.4f) };
 		planet.planetTypes = new [] { Spin (Child (go, "Rings")), Child (go, "Hills") };
 		foreach (GameObject type in planet.planetTypes)
 			type.SetActive (false);

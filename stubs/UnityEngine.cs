@@ -316,7 +316,7 @@ public static class Engine {
 
 	static bool Gone (GameObject o) => destroyed.Contains (o) || o.transform.parent != null && Gone (o.transform.parent.gameObject);
 
-	// One frame of 1/60 s: Start, physics, Update, LateUpdate, then destroys, a scene load and the input's edges
+	// One frame of 1/60 s: Start, physics, Update, LateUpdate, then a scene load, destroys and the input's edges
 	public static void Frame () {
 		foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour> ())
 			if (b.enabled && !b.started) {
