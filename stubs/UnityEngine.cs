@@ -316,12 +316,14 @@ public static class Engine {
 
 	static bool Gone (GameObject o) => destroyed.Contains (o) || o.transform.parent != null && Gone (o.transform.parent.gameObject);
 
-	// One frame of 1/60 s: Start, physics, Update, LateUpdate, then a scene load, destroys and the input's edges
+	// One frame of 1/60 s: Start, FixedUpdate, physics, Update, LateUpdate, then a scene load, destroys and the input's edges
 	public static void Frame () {
 		foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour> ())
-			if (b.enabled && !b.started) {
+			if (b.enabled) {
+				if (!b.started)
+					Send (b, "Start");
 				b.started = true;
-				Send (b, "Start");
+				Send (b, "FixedUpdate");
 			}
 		Physics.Simulate ();
 		foreach (string message in new [] { "Update", "LateUpdate" })

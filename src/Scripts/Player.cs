@@ -109,7 +109,7 @@ public class Player : MonoBehaviour {
 		movingAudio.volume = Mathf.Clamp(movingAudio.volume,0,1);
 	}
 
-	void LateUpdate(){
+	void FixedUpdate(){
 		isColliding = false;
 	}
 
