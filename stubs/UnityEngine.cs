@@ -111,7 +111,6 @@ public class GameObject : Object {
 		Engine.objects.Add (this);
 	}
 
-	public GameObject gameObject => this;
 	public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 	public static GameObject Find (string name) => Engine.objects.Find (o => o.name == name && o.activeInHierarchy);
 	public T GetComponent<T> () where T : Component => components.OfType<T> ().FirstOrDefault ();

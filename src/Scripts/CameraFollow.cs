@@ -16,7 +16,7 @@ public class CameraFollow : MonoBehaviour {
 
 		float addOnFollow = Mathf.Clamp(2 + player.numberOfObjects/3,0,18);
 
-		transform.position = Vector3.Lerp(transform.position, targetFollow.transform.position + (-upDirection * addOnFollow), Time.deltaTime * 20.0f);
+		transform.position = Vector3.Lerp(transform.position, targetFollow.position + (-upDirection * addOnFollow), Time.deltaTime * 20.0f);
 		transform.forward = upDirection;
 
 		transform.localScale = scaleTransform.localScale;

@@ -44,8 +44,8 @@ public class GameManager : MonoBehaviour {
 			timeLeft -= Time.deltaTime;
 			timeRemaining.text = FormatSeconds(timeLeft);
 		}else{
-			hudObject.gameObject.SetActive(false);
-			gameOverObject.gameObject.SetActive(true);
+			hudObject.SetActive(false);
+			gameOverObject.SetActive(true);
 			isFinished = true;
 
 			gameOverScored.text = "YOU SCORED " + player.numberOfObjects.ToString() + "x!";

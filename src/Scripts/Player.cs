@@ -97,7 +97,7 @@ public class Player : MonoBehaviour {
 				AudioController.Instance().PlaySound(AudioController.SoundNames.Jump);
 			}
 
-			rigidBody.AddForce (upDirection * (float)numberOfObjects * 301.84f * Time.deltaTime);
+			rigidBody.AddForce (upDirection * numberOfObjects * 301.84f * Time.deltaTime);
 		}
 
 		if(!isMoving){
