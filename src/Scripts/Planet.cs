@@ -10,7 +10,7 @@ public class Planet : MonoBehaviour {
 	public Color[] planetColours;
 	public GameObject[] planetTypes;
 
-	float lastSucKSound = 0.0f;
+	float lastSuckSound = 0.0f;
 	// Use this for initialization
 	void Start () {
 		planetColour = planetColours[Random.Range(0,planetColours.Length)];
@@ -41,10 +41,10 @@ public class Planet : MonoBehaviour {
 
 		if(chanceOfTimePowerup >= 80)
 		{
-			GameObject newTimeTemplate = (GameObject)Instantiate(Resources.Load("TimePowerup"));
-			newTimeTemplate.transform.position = transform.position + new Vector3(0, planetWidth / 2.75f ,0);
-			newTimeTemplate.transform.parent = planetContent.transform; 
-			newTimeTemplate.transform.localScale = new Vector3(planetWidth,planetWidth,planetWidth);
+			GameObject newTimePowerup = (GameObject)Instantiate(Resources.Load("TimePowerup"));
+			newTimePowerup.transform.position = transform.position + new Vector3(0, planetWidth / 2.75f ,0);
+			newTimePowerup.transform.parent = planetContent.transform; 
+			newTimePowerup.transform.localScale = new Vector3(planetWidth,planetWidth,planetWidth);
 		}
 
 		if(startPlanet)
@@ -60,9 +60,9 @@ public class Planet : MonoBehaviour {
 		if(Player.Instance() != null)
 			Player.Instance().currentPlanet = this;
 
-		if(lastSucKSound <= 0)
+		if(lastSuckSound <= 0)
 		{
-			lastSucKSound = 0.1f;
+			lastSuckSound = 0.1f;
 			AudioController.Instance().PlaySound(AudioController.SoundNames.SuckSound);
 		}
 	}
@@ -78,9 +78,9 @@ public class Planet : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if(lastSucKSound > 0.0f)
+		if(lastSuckSound > 0.0f)
 		{
-			lastSucKSound -= Time.deltaTime;
+			lastSuckSound -= Time.deltaTime;
 		}
 	}
 }
