@@ -12,12 +12,12 @@ public class CameraFollow : MonoBehaviour {
 	}
 
 	void Update () {
-		Vector3 upDirection = (player.currentPlanet.transform.position - transform.position).normalized;
+		Vector3 downDirection = (player.currentPlanet.transform.position - transform.position).normalized;
 
 		float addOnFollow = Mathf.Clamp(2 + player.numberOfObjects/3,0,18);
 
-		transform.position = Vector3.Lerp(transform.position, targetFollow.position + (-upDirection * addOnFollow), Time.deltaTime * 20.0f);
-		transform.forward = upDirection;
+		transform.position = Vector3.Lerp(transform.position, targetFollow.position + (-downDirection * addOnFollow), Time.deltaTime * 20.0f);
+		transform.forward = downDirection;
 
 		transform.localScale = scaleTransform.localScale;
 	}

@@ -43,7 +43,7 @@ public class Player : MonoBehaviour {
 		if(!GameManager.isFinished)
 		{
 			float addTorque = 6 * numberOfObjects;
-			Vector3 upDirection = (currentPlanet.transform.position - transform.position).normalized;
+			Vector3 downDirection = (currentPlanet.transform.position - transform.position).normalized;
 
 			XInputDotNetPure.GamePadState tempState = XInputDotNetPure.GamePad.GetState(XInputDotNetPure.PlayerIndex.One);
 			if(tempState.IsConnected)
@@ -63,7 +63,7 @@ public class Player : MonoBehaviour {
 				{
 					if(state.Buttons.A == XInputDotNetPure.ButtonState.Released && isColliding){
 						float newJumpForce = Mathf.Clamp(4 * numberOfObjects,0,160);
-						rigidBody.AddForce (-upDirection * newJumpForce,ForceMode.Impulse);
+						rigidBody.AddForce (-downDirection * newJumpForce,ForceMode.Impulse);
 						isJumping = true;
 						
 						AudioController.Instance().PlaySound(AudioController.SoundNames.Jump);
@@ -91,13 +91,13 @@ public class Player : MonoBehaviour {
 			
 			if(Input.GetKeyDown(KeyCode.Space) && isColliding){
 				float newJumpForce = Mathf.Clamp(4 * numberOfObjects,0,160);
-				rigidBody.AddForce (-upDirection * newJumpForce,ForceMode.Impulse);
+				rigidBody.AddForce (-downDirection * newJumpForce,ForceMode.Impulse);
 				isJumping = true;
 
 				AudioController.Instance().PlaySound(AudioController.SoundNames.Jump);
 			}
 
-			rigidBody.AddForce (upDirection * numberOfObjects * 301.84f * Time.deltaTime);
+			rigidBody.AddForce (downDirection * numberOfObjects * 301.84f * Time.deltaTime);
 		}
 
 		if(!isMoving){
