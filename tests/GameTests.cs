@@ -1,4 +1,4 @@
-// One test a job: the example's scene "Game" played on the engine's stand-in, one frame at a time.
+// Tests: the example's scene "Game" played on the engine's stand-in, one frame at a time.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
